@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Jotunn.Managers;
@@ -89,7 +90,7 @@ namespace NoMapHints.Tests
         public void HintIsInTheSelectedLanguage()
         {
             var german = "German";
-            LocalizationManager.Instance.GetLocalization().AddTranslation(ref german, new System.Collections.Generic.Dictionary<string, string> { { "enemy_jotun", "Jotunen-Invasion" } });
+            LocalizationManager.Instance.GetLocalization().AddTranslation(ref german, new Dictionary<string, string> { { "enemy_jotun", "Jotunen-Invasion" } });
             eventSystem.m_possibleEvents.Add(new PersistentEventSystem.PersistentEvent { internalName = "JotunInvasion", mapTokenString = "$enemy_jotun" });
             Localization.instance = new Localization("German");
             Assert.Equal(new[] { "Jotunen-Invasion: Nord Ost vom Kartenmittelpunkt" }, Frame((1, 1, 100, 100)));
