@@ -49,10 +49,9 @@ namespace NoMapHints
         {
             var localization = LocalizationManager.Instance.GetLocalization();
 
-            var english = "English";
             // Keys are given without the leading "$"; InvasionHint looks them up as
             // "$nomaphints_...".
-            localization.AddTranslation(ref english, new Dictionary<string, string>
+            localization.AddTranslation("English", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0}: {1} from map center" },
                 { "nomaphints_event_generic", "Invasion" },
@@ -62,8 +61,7 @@ namespace NoMapHints
                 { "nomaphints_dir_w", "West" }
             });
 
-            var russian = "Russian";
-            localization.AddTranslation(ref russian, new Dictionary<string, string>
+            localization.AddTranslation("Russian", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0}: {1} от центра карты" },
                 { "nomaphints_event_generic", "Нашествие" },
@@ -73,8 +71,7 @@ namespace NoMapHints
                 { "nomaphints_dir_w", "Запад" }
             });
 
-            var german = "German";
-            localization.AddTranslation(ref german, new Dictionary<string, string>
+            localization.AddTranslation("German", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0}: {1} vom Kartenmittelpunkt" },
                 { "nomaphints_event_generic", "Invasion" },
@@ -84,8 +81,7 @@ namespace NoMapHints
                 { "nomaphints_dir_w", "West" }
             });
 
-            var french = "French";
-            localization.AddTranslation(ref french, new Dictionary<string, string>
+            localization.AddTranslation("French", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0} : {1} du centre de la carte" },
                 { "nomaphints_event_generic", "Invasion" },
@@ -95,8 +91,7 @@ namespace NoMapHints
                 { "nomaphints_dir_w", "Ouest" }
             });
 
-            var spanish = "Spanish";
-            localization.AddTranslation(ref spanish, new Dictionary<string, string>
+            localization.AddTranslation("Spanish", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0}: {1} desde el centro del mapa" },
                 { "nomaphints_event_generic", "Invasión" },
@@ -108,8 +103,7 @@ namespace NoMapHints
 
             // The language name must match the game's name for it exactly, or this table is never
             // used.
-            var portuguese = "Portuguese_Brazilian";
-            localization.AddTranslation(ref portuguese, new Dictionary<string, string>
+            localization.AddTranslation("Portuguese_Brazilian", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0}: {1} do centro do mapa" },
                 { "nomaphints_event_generic", "Invasão" },
@@ -119,8 +113,7 @@ namespace NoMapHints
                 { "nomaphints_dir_w", "Oeste" }
             });
 
-            var polish = "Polish";
-            localization.AddTranslation(ref polish, new Dictionary<string, string>
+            localization.AddTranslation("Polish", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0}: {1} od środka mapy" },
                 { "nomaphints_event_generic", "Inwazja" },
@@ -130,8 +123,7 @@ namespace NoMapHints
                 { "nomaphints_dir_w", "Zachód" }
             });
 
-            var ukrainian = "Ukrainian";
-            localization.AddTranslation(ref ukrainian, new Dictionary<string, string>
+            localization.AddTranslation("Ukrainian", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0}: {1} від центру мапи" },
                 { "nomaphints_event_generic", "Навала" },
@@ -141,8 +133,7 @@ namespace NoMapHints
                 { "nomaphints_dir_w", "Захід" }
             });
 
-            var swedish = "Swedish";
-            localization.AddTranslation(ref swedish, new Dictionary<string, string>
+            localization.AddTranslation("Swedish", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0}: {1} från kartans mitt" },
                 { "nomaphints_event_generic", "Invasion" },
@@ -154,10 +145,9 @@ namespace NoMapHints
 
             // Chinese, Japanese and Korean must match the names tested in GetDirectionWords, or
             // directions come out with spaces inside them.
-            var chinese = "Chinese";
             // Here the direction is placed after the phrase, since direction words are joined
             // without spaces in this language.
-            localization.AddTranslation(ref chinese, new Dictionary<string, string>
+            localization.AddTranslation("Chinese", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0}：从地图中心向{1}" },
                 { "nomaphints_event_generic", "入侵事件" },
@@ -167,8 +157,7 @@ namespace NoMapHints
                 { "nomaphints_dir_w", "西" }
             });
 
-            var japanese = "Japanese";
-            localization.AddTranslation(ref japanese, new Dictionary<string, string>
+            localization.AddTranslation("Japanese", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0}：地図の中心から{1}" },
                 { "nomaphints_event_generic", "侵略イベント" },
@@ -178,8 +167,7 @@ namespace NoMapHints
                 { "nomaphints_dir_w", "西" }
             });
 
-            var korean = "Korean";
-            localization.AddTranslation(ref korean, new Dictionary<string, string>
+            localization.AddTranslation("Korean", new Dictionary<string, string>
             {
                 { "nomaphints_hint", "{0}: 지도 중심에서 {1} 방향" },
                 { "nomaphints_event_generic", "침공 이벤트" },

@@ -39,7 +39,7 @@ namespace Jotunn.Entities
         // Language name, then key without the leading "$".
         private readonly Dictionary<string, Dictionary<string, string>> tables = new Dictionary<string, Dictionary<string, string>>();
 
-        public void AddTranslation(ref string language, Dictionary<string, string> tokens)
+        public void AddTranslation(in string language, Dictionary<string, string> tokens)
         {
             if (!tables.TryGetValue(language, out var table))
             {

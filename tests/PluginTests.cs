@@ -89,8 +89,7 @@ namespace NoMapHints.Tests
         [Fact]
         public void HintIsInTheSelectedLanguage()
         {
-            var german = "German";
-            LocalizationManager.Instance.GetLocalization().AddTranslation(ref german, new Dictionary<string, string> { { "enemy_jotun", "Jotunen-Invasion" } });
+            LocalizationManager.Instance.GetLocalization().AddTranslation("German", new Dictionary<string, string> { { "enemy_jotun", "Jotunen-Invasion" } });
             eventSystem.m_possibleEvents.Add(new PersistentEventSystem.PersistentEvent { internalName = "JotunInvasion", mapTokenString = "$enemy_jotun" });
             Localization.instance = new Localization("German");
             Assert.Equal(new[] { "Jotunen-Invasion: Nord Ost vom Kartenmittelpunkt" }, Frame((1, 1, 100, 100)));
